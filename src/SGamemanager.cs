@@ -54,7 +54,7 @@ public class SGamemanager : MonoBehaviour
                 if (e != "" && e[0] == '"') isQuotValue = true;
                 if (isQuotValue)
                 {
-                    cacheElement += e;
+                    cacheElement += (cacheElement == "" ? "" : ",") + e;
                     if (e[e.Length - 1] == '"') {
                         isQuotValue = false;
                         correctedElements.Add(cacheElement.Replace("\"",""));
